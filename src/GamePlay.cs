@@ -139,9 +139,8 @@ public class GamePlay : MonoBehaviour
 		diamonds = ZPlayerPrefs.GetInt(sDiamonds, 0, true);
 		noads = ZPlayerPrefs.GetInt(sNoAds, 0, true) == 1;
 		pattern = ZPlayerPrefs.GetInt(sPattern, 1, true);
-		// The "{}" default gives an empty object whose list may be null, so a first run can leave
-		// patternUnlocked without a list.
-		patternUnlocked = JsonUtility.FromJson<WrappingClass>(ZPlayerPrefs.GetString(sPatternUnlocked, "{}")).ToWrap;
+		// The "{}" default gives an empty object whose list is null, so a first run starts an empty list.
+		patternUnlocked = JsonUtility.FromJson<WrappingClass>(ZPlayerPrefs.GetString(sPatternUnlocked, "{}")).ToWrap ?? new List<int>();
 
 		PlayGamesClientConfiguration config = new PlayGamesClientConfiguration.Builder().RequestIdToken().Build();
 		GooglePlayGames.PlayGamesPlatform.InitializeInstance(config);
