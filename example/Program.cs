@@ -55,7 +55,7 @@ public static class Program {
 			break;
 		default:
 			// Buttons take no taps while the raycaster is off, as on screen.
-			MethodInfo button = typeof(Menu).GetMethod(words[0]);
+			MethodInfo button = typeof(Menu).GetMethod(words[0], BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
 			if(menu != null && button != null && GamePlay.Instance.raycaster.enabled)
 				button.Invoke(menu, null);
 			break;
@@ -70,6 +70,7 @@ public static class Program {
 			return "loading";
 		GamePlay game = GamePlay.Instance;
 		Tile tile = Tile.Instance;
+		Texture texture = tile.meshRenderer.material.mainTexture;
 		(string, GameObject)[] panels = {
 			("menu", game.mainButtons), ("end", game.endGameButtons), ("best " + game.scoreBestLabel.text, game.scoreBestLabel.gameObject),
 			("shop " + Shop.Instance?.patternLabel.text, game.shop), ("banner", banner), ("hint", game.gesture.gameObject),
@@ -78,9 +79,12 @@ public static class Program {
 		return string.Join(" | ", string.Join(" ", panels.Where(panel => panel.Item2.activeInHierarchy).Select(panel => panel.Item1)),
 			"diamonds " + game.diamondsLabel.text + (game.addDiamondsCG.alpha > 0f ? " " + game.addDiamondsLabel.text : ""),
 			"sound " + (SoundBase.Instance.audioSource.volume > 0f ? "on" : "off"),
-			$"tile {tile.transform.position.x:0.00} {tile.transform.position.z:0.00} size {tile.tileSizeX:0.00}x{tile.tileSizeZ:0.00}",
-			"platforms" + string.Concat(Platform_Base.Instance.GetComponentsInChildren<Platform>().Select(each => $" ({each.transform.position.x:0.00} {each.transform.position.y:0.00} {each.transform.position.z:0.00})")));
+			$"tile {tile.transform.position.x:0.00} {tile.transform.position.z:0.00} size {tile.tileSizeX:0.00}x{tile.tileSizeZ:0.00} pattern {(texture == null ? 0 : Array.FindIndex(tile.patterns, each => each.texture == texture) + 2)}",
+			"platforms" + string.Concat(Platform_Base.Instance.GetComponentsInChildren<Platform>().Select(At)),
+			"diamonds on them" + string.Concat(Platform_Base.Instance.GetComponentsInChildren<Diamond>().Select(At)));
 	}
+
+	static string At(Component each) => $" ({each.transform.position.x:0.00} {each.transform.position.y:0.00} {each.transform.position.z:0.00})";
 
 	static GameObject Make(string name, Component parent = null, bool active = true) {
 		GameObject go = new GameObject(name);

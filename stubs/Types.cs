@@ -11,11 +11,7 @@ namespace UnityEngine {
 	public struct Vector3 {
 		public float x, y, z;
 
-		public Vector3(float x, float y, float z) {
-			this.x = x;
-			this.y = y;
-			this.z = z;
-		}
+		public Vector3(float x, float y, float z) => (this.x, this.y, this.z) = (x, y, z);
 
 		public static Vector3 zero => new Vector3(0, 0, 0);
 		public static Vector3 up => new Vector3(0, 1, 0);
@@ -30,12 +26,7 @@ namespace UnityEngine {
 	public struct Color {
 		public float r, g, b, a;
 
-		public Color(float r, float g, float b, float a = 1f) {
-			this.r = r;
-			this.g = g;
-			this.b = b;
-			this.a = a;
-		}
+		public Color(float r, float g, float b, float a = 1f) => (this.r, this.g, this.b, this.a) = (r, g, b, a);
 
 		public static Color red => new Color(1, 0, 0);
 		public static Color Lerp(Color a, Color b, float t) => new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
@@ -45,12 +36,7 @@ namespace UnityEngine {
 	public struct Color32 {
 		public byte r, g, b, a;
 
-		public Color32(byte r, byte g, byte b, byte a) {
-			this.r = r;
-			this.g = g;
-			this.b = b;
-			this.a = a;
-		}
+		public Color32(byte r, byte g, byte b, byte a) => (this.r, this.g, this.b, this.a) = (r, g, b, a);
 	}
 
 	public static class Mathf {
@@ -67,10 +53,7 @@ namespace UnityEngine {
 	public struct Ray {
 		public Vector3 origin, direction;
 
-		public Ray(Vector3 origin, Vector3 direction) {
-			this.origin = origin;
-			this.direction = direction;
-		}
+		public Ray(Vector3 origin, Vector3 direction) => (this.origin, this.direction) = (origin, direction);
 
 		public Vector3 GetPoint(float distance) => origin + direction * distance;
 	}
@@ -198,10 +181,7 @@ namespace UnityEngine {
 
 		public Material() { }
 
-		public Material(Material source) {
-			color = source.color;
-			mainTexture = source.mainTexture;
-		}
+		public Material(Material source) => (color, mainTexture) = (source.color, source.mainTexture);
 	}
 
 	public class Mesh : Object {

@@ -144,7 +144,7 @@ public class Jobs {
 		Do("Play");
 		Pass(.5f);
 		Pass(3f);
-		Assert.Equal("menu banner | diamonds 0 | sound on | tile 0.00 0.00 size 2.00x2.00 | platforms", Do("Retry"));
+		Assert.Equal("menu banner | diamonds 0 | sound on | tile 0.00 0.00 size 2.00x2.00 pattern 1 | platforms | diamonds on them", Do("Retry"));
 		Assert.Equal(new Color(1, 1, 1), Tile.Instance.meshRenderer.material.color);
 		Do("Play");
 		Assert.Single(Platform_Base.Instance.GetComponentsInChildren<Platform>());
