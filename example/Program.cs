@@ -80,9 +80,11 @@ public static class Program {
 			"diamonds " + game.diamondsLabel.text + (game.addDiamondsCG.alpha > 0f ? " " + game.addDiamondsLabel.text : ""),
 			"sound " + (SoundBase.Instance.audioSource.volume > 0f ? "on" : "off"),
 			$"tile {tile.transform.position.x:0.00} {tile.transform.position.z:0.00} size {tile.tileSizeX:0.00}x{tile.tileSizeZ:0.00} pattern {(texture == null ? 0 : Array.FindIndex(tile.patterns, each => each.texture == texture) + 2)}",
-			"platforms" + string.Concat(Platform_Base.Instance.GetComponentsInChildren<Platform>().Select(At)),
+			"platforms" + string.Concat(Platform_Base.Instance.GetComponentsInChildren<Platform>().Select(each => At(each) + Colour(each.meshRenderer.material.color))),
 			"diamonds on them" + string.Concat(Platform_Base.Instance.GetComponentsInChildren<Diamond>().Select(At)));
 	}
+
+	static string Colour(Color c) => $" colour {c.r:0.00},{c.g:0.00},{c.b:0.00}";
 
 	static string At(Component each) => $" ({each.transform.position.x:0.00} {each.transform.position.y:0.00} {each.transform.position.z:0.00})";
 
