@@ -73,7 +73,7 @@ public static class Program {
 		Texture texture = tile.meshRenderer.material.mainTexture;
 		(string, GameObject)[] panels = {
 			("menu", game.mainButtons), ("end", game.endGameButtons), ("best " + game.scoreBestLabel.text, game.scoreBestLabel.gameObject),
-			("shop " + Shop.Instance?.patternLabel.text, game.shop), ("banner", banner), ("hint", game.gesture.gameObject),
+			("shop " + game.shop.GetComponent<Shop>().patternLabel.text, game.shop), ("banner", banner), ("hint", game.gesture.gameObject),
 			("score " + game.scoreLabel.text, game.scoreLabel.gameObject)
 		};
 		return string.Join(" | ", string.Join(" ", panels.Where(panel => panel.Item2.activeInHierarchy).Select(panel => panel.Item1)),

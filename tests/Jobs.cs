@@ -46,10 +46,10 @@ public class Jobs {
 		Do($"down {TilePosition.x} {TilePosition.z}", $"move {x} {z}", "up");
 	}
 
-	/// <summary>Drags the tile (dx, dz) off the next hole and waits until the hole has passed it.</summary>
-	static void Pass(float dx = 0f, float dz = 0f) {
+	/// <summary>Drags the tile dx off the next hole and waits until the hole has passed it.</summary>
+	static void Pass(float dx = 0f) {
 		Platform platform = Next;
-		Drag(platform.transform.position.x + dx, platform.transform.position.z + dz);
+		Drag(platform.transform.position.x + dx, platform.transform.position.z);
 		Until(() => platform.transform.position.y >= 5f || !GamePlay.Instance.gameStarted);
 	}
 
