@@ -326,12 +326,13 @@ public class GamePlay : MonoBehaviour
 			ZPlayerPrefs.SetInt(sScoreBest, scoreBest);
 			ZPlayerPrefs.Save();
 			scoreBestLabel.text = "NEW RECORD";
-			// Review is asked after the 2nd, 5th and 11th record; the extra increment skips the
-			// counter past the trigger value.
+			// Review is asked after the 2nd, 5th and 11th record, on iOS alone, which has the native
+			// call; the extra increment skips the counter past the trigger value.
 			if (beatBestScoreCount == 2 || beatBestScoreCount == 5 || beatBestScoreCount == 11)
 			{
                 beatBestScoreCount++;
-				DisplayReviewController();
+				if (Application.platform == RuntimePlatform.IPhonePlayer)
+					DisplayReviewController();
 			}
 		}
 		else

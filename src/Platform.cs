@@ -11,6 +11,7 @@ public class Platform : MonoBehaviour {
 	bool affectingTile = false;
 
 	Color currentColor;
+	Mesh mesh;
 
 	void Start () {
 		// The material is copied so the fade changes only this platform.
@@ -22,7 +23,7 @@ public class Platform : MonoBehaviour {
 		meshRenderer.material.DOFade(1f, 0.5f);
 
 		// separe 2 roh blocks
-		Mesh mesh = meshFilter.mesh;
+		mesh = meshFilter.mesh;
 		Vector3[] vertices = mesh.vertices;
 		Vector3[] normals = mesh.normals;
 
@@ -127,5 +128,10 @@ public class Platform : MonoBehaviour {
 		meshRenderer.material.DOFade(0f, 1f).OnComplete(() => {meshFilter.mesh = null;});
 		// Destroyed after 3 seconds, well after the 1-second fade has finished.
 		Destroy(gameObject, 3f);
+	}
+
+	void OnDestroy() {
+		Destroy(mesh);
+		Destroy(meshRenderer.material);
 	}
 }

@@ -14,4 +14,8 @@ public class Rubble : MonoBehaviour {
         transform.DOLocalMoveY(-.5f, .5f).SetDelay(.25f);
         Destroy(gameObject, 1f);
     }
+
+    void OnDestroy() {
+        Destroy(meshRenderer.material);
+    }
 }

@@ -46,12 +46,15 @@ namespace UnityEngine {
 			return copy;
 		}
 
-		/// <summary>A component, or a whole object with its children; after t seconds if given.</summary>
+		/// <summary>A component, or a whole object with its children (OnDestroy for those awoken); after t seconds if given.</summary>
 		public static void Destroy(Object obj, float t = 0f) {
 			if(t > 0f)
 				Engine.timers.Add((Engine.time + t, () => Destroy(obj)));
-			else if(obj is GameObject go)
+			else if(obj is GameObject go) {
+				foreach(MonoBehaviour each in Engine.Tree(go, false).SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(each => each.awoken).ToArray())
+					Engine.Send(each, "OnDestroy");
 				go.transform.Attach(null);
+			}
 			else if(obj is Component component)
 				component.gameObject.components.Remove(component);
 		}

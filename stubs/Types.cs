@@ -115,8 +115,12 @@ namespace UnityEngine {
 		public static float timeSinceLevelLoad => Engine.time;
 	}
 
+	public enum RuntimePlatform { IPhonePlayer }
+
 	public static class Application {
 		public static int targetFrameRate;
+		/// <summary>The device that the host stands for: an iPhone, whose review call review.c answers.</summary>
+		public static RuntimePlatform platform = RuntimePlatform.IPhonePlayer;
 		public static void OpenURL(string url) => Console.WriteLine("open: " + url);
 	}
 
