@@ -48,7 +48,7 @@ public class Colors : MonoBehaviour
 
 			// Blend factor runs 0.0 to 0.9 in tenths, so the target colour itself is never
 			// returned, it starts the next cycle instead.
-			float i = ((float)currentIndex / 10f);
+			float i = currentIndex / 10f;
 
 			currentIndex ++;
 			if(currentIndex >= 10) currentIndex = 0;

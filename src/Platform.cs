@@ -117,7 +117,7 @@ public class Platform : MonoBehaviour {
 	}
 
 	void CreateRubble(Vector3 scale, Vector3 position) {
-		GameObject go = Instantiate(rubblePrefab) as GameObject;
+		GameObject go = Instantiate(rubblePrefab);
 		go.transform.parent = transform;
 		go.transform.localScale = scale;
 		go.transform.localPosition = position;

@@ -19,7 +19,7 @@ public class Platform_Base : MonoBehaviour {
 
 	public void GeneratePlatform() {
 		Vector3 temp = GetRandomPosition();
-		GameObject go = Instantiate(platformPrefab) as GameObject;
+		GameObject go = Instantiate(platformPrefab);
 		go.transform.parent = transform;
 		float xPos = temp.x;
 		float zPos = temp.z;
@@ -33,7 +33,7 @@ public class Platform_Base : MonoBehaviour {
 		// Every fifth point adds a diamond at its own random spot. It is parented to the platform
 		// so it rises with it.
 		if(GamePlay.Instance.score > 0 && GamePlay.Instance.score % 5 == 0) {
-			GameObject daimondGO = Instantiate(diamondPrefab) as GameObject;
+			GameObject daimondGO = Instantiate(diamondPrefab);
 			daimondGO.transform.parent = go.transform;
 			Vector3 tempPos = GetRandomPosition();
 			daimondGO.transform.position = new Vector3(tempPos.x, yPos + 4.5f, tempPos.z);
