@@ -351,9 +351,7 @@ public class GamePlay : MonoBehaviour
     {
         if(Social.localUser.authenticated)
         {
-			string sLeaderBoardID = string.Empty;
-			sLeaderBoardID = "LEADERBOARD_ID";
-			Social.ReportScore(score, sLeaderBoardID, success => { });
+			Social.ReportScore(score, "LEADERBOARD_ID", success => { });
         }
     }
 }

@@ -48,8 +48,7 @@ public class Platform_Base : MonoBehaviour {
         float y = Random.Range((tileViewportCenter.y - .5f) + .2f, 1 - (tileViewportCenter.y - .5f) - .15f);
         ray = Camera.main.ViewportPointToRay( new Vector3(x, y, 0) );
         plane.Raycast( ray, out distance );
-        Vector3 randomPosition = ray.GetPoint( distance );
-		return randomPosition;
+        return ray.GetPoint( distance );
     }
 
     void DebugDrawColoredRectangle(Vector3 p1, Vector3 p2, Vector3 p3, Vector3 p4) {
