@@ -33,19 +33,19 @@ public class Platform_Base : MonoBehaviour {
 		// Every fifth point adds a diamond at its own random spot. It is parented to the platform
 		// so it rises with it.
 		if(GamePlay.Instance.score > 0 && GamePlay.Instance.score % 5 == 0) {
-			GameObject daimondGO = Instantiate(diamondPrefab);
-			daimondGO.transform.parent = go.transform;
+			GameObject diamondGO = Instantiate(diamondPrefab);
+			diamondGO.transform.parent = go.transform;
 			Vector3 tempPos = GetRandomPosition();
-			daimondGO.transform.position = new Vector3(tempPos.x, yPos + 4.5f, tempPos.z);
+			diamondGO.transform.position = new Vector3(tempPos.x, yPos + 4.5f, tempPos.z);
 		}
 	}
 
 	public Vector3 GetRandomPosition() {
-		Vector3 tileViewportCenter = Camera.main.WorldToViewportPoint(new Vector3(Tile.Instance.tileSizeX/2f + GamePlay.Instance.platformOffset, 3.5f, Tile.Instance.tileSizeZ/2f + GamePlay.Instance.platformOffset));
+		Vector3 tileViewportCorner = Camera.main.WorldToViewportPoint(new Vector3(Tile.Instance.tileSizeX/2f + GamePlay.Instance.platformOffset, 3.5f, Tile.Instance.tileSizeZ/2f + GamePlay.Instance.platformOffset));
 		// Narrows both viewport edges by how far the tile's corner projects past the centre. A
 		// corner at 0.7 gives x in 0.2 to 0.8.
-		float x = Random.Range(tileViewportCenter.x - .5f, 1 - (tileViewportCenter.x - .5f));
-        float y = Random.Range((tileViewportCenter.y - .5f) + .2f, 1 - (tileViewportCenter.y - .5f) - .15f);
+		float x = Random.Range(tileViewportCorner.x - .5f, 1 - (tileViewportCorner.x - .5f));
+        float y = Random.Range((tileViewportCorner.y - .5f) + .2f, 1 - (tileViewportCorner.y - .5f) - .15f);
         ray = Camera.main.ViewportPointToRay( new Vector3(x, y, 0) );
         plane.Raycast( ray, out distance );
         return ray.GetPoint( distance );
